@@ -110,7 +110,7 @@ namespace MITEVEX.MES.Lib
 					double y = p.translate.y;
 					double rotation = p.rotate;
 
-					Matrix matrix = new Matrix();
+					Matrix matrix = Matrix.Identity;
 					// The matrix first removes the stacking offset from the part's stored
 					// position. Here the offset is applied before the rotation, then the placement
 					// translation is added, so that the output is in the part's own input
