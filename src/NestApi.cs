@@ -25,7 +25,7 @@ namespace MITEVEX.MES.Lib
 		/// </summary>
 		public string startNest(string json, double maxlength, double maxwidth, double spacing, int loopcount, int cutsort)
 		{
-            System.IO.File.AppendAllText("D:\\CoNestApi0.txt", "startNest001");
+            System.Diagnostics.Trace.Write("startNest001");
             return startNestDo(json, maxlength, maxwidth, spacing, loopcount, cutsort);
 		}
 
@@ -35,7 +35,7 @@ namespace MITEVEX.MES.Lib
 		/// </summary>
 		public string startNestDo(string json, double maxlength, double maxwidth, double spacing, int loopcount, int cutsort)
 		{
-			System.IO.File.AppendAllText("D:\\CoNestApi0.txt", "startNestDo001");
+			System.Diagnostics.Trace.Write("startNestDo001");
 			double maxw = maxlength;
 			double maxh = maxwidth;
 			// A null result from malformed JSON is not checked, so the loop over indata.P would
@@ -95,12 +95,12 @@ namespace MITEVEX.MES.Lib
 			setting.SideSPACING = 3;
 			setting.Cut_SPACING = 6;
 
-			System.IO.File.AppendAllText("D:\\CoNestApi0.txt", "startNestDo002");
+			System.Diagnostics.Trace.Write("startNestDo002");
 
 			xNest nest = new xNest(offsetDict, sheet, listPath, setting, loopcount);
-			System.IO.File.AppendAllText("D:\\CoNestApi0.txt", "startNestDo003");
+			System.Diagnostics.Trace.Write("startNestDo003");
 			List<List<Placement>> arrayList = nest.startNest(cutsort);
-			System.IO.File.AppendAllText("D:\\CoNestApi0.txt", "startNestDo004");
+			System.Diagnostics.Trace.Write("startNestDo004");
 			int count = 0;
 			foreach (var item in arrayList) {
 				count++;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
@@ -73,6 +74,21 @@ namespace MITEVEX.MES.Lib.Tests
 			Assert.Equal(2, result.Count);
 			Assert.All(result.P, p => Assert.InRange(p.Group, 1, 2));
 			assertLaidOut(result);
+		}
+
+		[Fact]
+		public void StartNestRunsWhereNoTraceFileCanBeWritten()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(Path.Combine(folder, "D:\\CoNestApi0.txt"));
+			string before = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(folder);
+			try {
+				Assert.Equal(1, nest(1, 4, part("a", 100, 50)).Count);
+			} finally {
+				Directory.SetCurrentDirectory(before);
+				Directory.Delete(folder, true);
+			}
 		}
 
 		[Fact]
