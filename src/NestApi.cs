@@ -36,19 +36,17 @@ namespace MITEVEX.MES.Lib
 		public string startNestDo(string json, double maxlength, double maxwidth, double spacing, int loopcount, int cutsort)
 		{
 			System.Diagnostics.Trace.Write("startNestDo001");
-			double maxw = maxlength;
-			double maxh = maxwidth;
 			// A null result from malformed JSON is not checked, so the loop over indata.P would
 			// throw.
-			Data indata = JsonConvert.DeserializeObject(json, typeof(Data)) as Data;
+			Data indata = JsonConvert.DeserializeObject<Data>(json);
 
 			NestPath sheet = new NestPath();
 			// The sheet outline is an axis-aligned rectangle maxlength wide along X and maxwidth
 			// high along Y.
 			sheet.Add(0, 0);
-			sheet.Add(maxw, 0);
-			sheet.Add(maxw, maxh);
-			sheet.Add(0, maxh);
+			sheet.Add(maxlength, 0);
+			sheet.Add(maxlength, maxwidth);
+			sheet.Add(0, maxwidth);
 			// The sheet gets bid -1 so it cannot collide with part ids, which start at 1.
 			sheet.bid = -1;
 
