@@ -51,7 +51,7 @@ namespace MITEVEX.MES.Lib
 			sheet.bid = -1;
 
 			int bid = 1;
-			Dictionary<int, String> dict = new Dictionary<int, String>();
+			Dictionary<int, String> uidDict = new Dictionary<int, String>();
 			Dictionary<int, double> offsetDict = new Dictionary<int, double>();
 			double offsetY = 0;
 
@@ -63,7 +63,7 @@ namespace MITEVEX.MES.Lib
 				path.hasZF = item.hasZF;
 				// Uid is kept per bid so placements can be mapped back to the input parts
 				// afterwards.
-				dict[path.bid] = item.Uid;
+				uidDict[path.bid] = item.Uid;
 				if (item.Lines != null && item.Lines.Count > 0) {
 					foreach (var p in item.Lines) {
 						path.Add(p.X, p.Y);
@@ -97,13 +97,13 @@ namespace MITEVEX.MES.Lib
 
 			xNest nest = new xNest(offsetDict, sheet, listPath, setting, loopcount);
 			System.Diagnostics.Trace.Write("startNestDo003");
-			List<List<Placement>> arrayList = nest.startNest(cutsort);
+			List<List<Placement>> sheets = nest.startNest(cutsort);
 			System.Diagnostics.Trace.Write("startNestDo004");
 			int count = 0;
-			foreach (var item in arrayList) {
+			foreach (var item in sheets) {
 				count++;
 				foreach (var p in item) {
-					String barcode = dict[p.bid];
+					String uid = uidDict[p.bid];
 					double x = p.translate.x;
 					double y = p.translate.y;
 					double rotation = p.rotate;
@@ -118,13 +118,13 @@ namespace MITEVEX.MES.Lib
 					matrix.Translate(x, y);
 
 					// Find returns null for an unknown Uid, and that placement is then skipped.
-					NestPart f = indata.P.Find(c => c.Uid == barcode);
-					if (f != null) {
-						f.Rotation = rotation;
-						f.TranslateX = matrix.OffsetX;
-						f.TranslateY = matrix.OffsetY;
+					NestPart part = indata.P.Find(c => c.Uid == uid);
+					if (part != null) {
+						part.Rotation = rotation;
+						part.TranslateX = matrix.OffsetX;
+						part.TranslateY = matrix.OffsetY;
 						// Group is overwritten with the one-based sheet index.
-						f.Group = count;
+						part.Group = count;
 					}
 				}
 			}
