@@ -104,8 +104,6 @@ namespace MITEVEX.MES.Lib
 				count++;
 				foreach (var p in item) {
 					String uid = uidDict[p.bid];
-					double x = p.translate.x;
-					double y = p.translate.y;
 					double rotation = p.rotate;
 
 					Matrix matrix = Matrix.Identity;
@@ -115,7 +113,7 @@ namespace MITEVEX.MES.Lib
 					// coordinates.
 					matrix.Translate(0, offsetDict[p.bid]);
 					matrix.Rotate(rotation);
-					matrix.Translate(x, y);
+					matrix.Translate(p.translate.x, p.translate.y);
 
 					// Find returns null for an unknown Uid, and that placement is then skipped.
 					NestPart part = indata.P.Find(c => c.Uid == uid);
