@@ -14,9 +14,6 @@ namespace MITEVEX.MES.Lib
 	/// so a public method not declared there, such as startNestDo, is not visible to them.
 	/// </summary>
 	[System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
-	/// <summary>
-	/// Description of NestApi.
-	/// </summary>
 	public class NestApi : INest
 	{
 		/// <summary>
